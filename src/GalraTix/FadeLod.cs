@@ -121,11 +121,11 @@ namespace GalraTix{
 					if (enableFade){
 						fade = true;
 						// With start 25 and end 50, 40 units gives (1600-625)/(2500-625)=0.52, so
-						// alpha 0.52 and scale 0.48.
+						// alpha 0.48 and scale 0.48.
 						float value = (distSqr - startDistance)/(endDistance - startDistance);
 						value = UtilsMath.ClampValue(1.0f - value, 0.0f, 1.0f);
 						
-						SetAlphaValue(1.0f - value);
+						SetAlphaValue(value);
 					}
 					if (scaleFade){
 						scaled = true;
