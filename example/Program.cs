@@ -9,8 +9,7 @@ using UnityEngine;
 const float Frame = 0.02f;
 
 Scene.Controls();
-GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-camera.AddComponent<Camera>();
+GameObject camera = Scene.MainCamera(Vector3.zero);
 
 GameObject player = new GameObject("Player") { tag = "Player" };
 player.AddComponent<LadderPlayer>();
@@ -151,6 +150,14 @@ public static class Scene
         joystick.AddComponent<MoveJoystick>();
         joystick.AddComponent<EasyJoystick>().zoneCenter = new Vector2(150f, 150f);
         new GameObject("GameInput").AddComponent<GameInput>();
+    }
+
+    public static GameObject MainCamera(Vector3 position)
+    {
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        camera.transform.position = position;
+        return camera;
     }
 
     static void Button<T>(string name, float x, float y) where T : Component

@@ -259,7 +259,15 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
 
-        public static Camera main => GameObject.all.Find(g => g.activeInHierarchy && g.CompareTag("MainCamera") && g.GetComponent<Camera>())?.GetComponent<Camera>();
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject g in GameObject.all)
+                    if (g.activeInHierarchy && g.CompareTag("MainCamera") && g.GetComponent<Camera>() is Camera camera) return camera;
+                return null;
+            }
+        }
 
         // Perspective projection: x and y in pixels from the bottom left, z the depth in front.
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -38,7 +38,7 @@ public class GalraTixTests : SceneTest
     {
         GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
         manager.ObjectsLodEnableFade = manager.ObjectsLodEnableScale = true;
-        GameObject camera = MainCamera(Vector3.zero);
+        GameObject camera = Scene.MainCamera(Vector3.zero);
         (GameObject tree, Renderer renderer) = Tree();
         // At 40 with start 25 and end 50: (1600 - 625) / (2500 - 625) = 0.52 of the way.
         (float z, float scale, float alpha, bool visible)[] steps = { (-20f, 0.48f, 0.48f, true), (-40f, 0.48f, 0.48f, false), (-25f, 0.25f, 0.25f, true), (10f, 1f, 1f, true) };
@@ -57,7 +57,7 @@ public class GalraTixTests : SceneTest
     public void GameManagerDefaultsFillUnsetDistancesAndNoneIsAnError()
     {
         new GameObject("GameManager").AddComponent<GameManager>();
-        GameObject camera = MainCamera(new Vector3(0f, 0f, -20f));
+        GameObject camera = Scene.MainCamera(new Vector3(0f, 0f, -20f));
         (GameObject tree, Renderer renderer) = Tree();
         tree.GetComponent<FadeLod>().LodDistStart = 0f;
         Host.Step(Frame);
@@ -69,7 +69,7 @@ public class GalraTixTests : SceneTest
         Assert.DoesNotContain("Error", log.ToString());
 
         Host.Unload();
-        MainCamera(Vector3.zero);
+        Scene.MainCamera(Vector3.zero);
         Tree();
         Host.Step(Frame);
         Assert.Contains("ERROR LOD DIST START OR END IS INVALID!", log.ToString());

@@ -8,7 +8,7 @@ public class LadderTests : SceneTest
 
     public LadderTests()
     {
-        camera = MainCamera(Vector3.zero);
+        camera = Scene.MainCamera(Vector3.zero);
         player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<LadderPlayer>();
         character = player.AddComponent<Character>();

@@ -45,12 +45,4 @@ public abstract class SceneTest
         foreach (Vector2 move in moves)
             EasyTouch.TouchMove(finger, move);
     }
-
-    protected static GameObject MainCamera(Vector3 position)
-    {
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.AddComponent<Camera>();
-        camera.transform.position = position;
-        return camera;
-    }
 }
