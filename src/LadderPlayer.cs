@@ -106,6 +106,7 @@ public class LadderPlayer : MonoBehaviour
 		if( GameInput.GetButtonJump() )
 		{
 			UnlatchLadder();
+			return;
 		}
 
 		// clone the climb direction from the ladder

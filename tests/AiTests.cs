@@ -171,6 +171,10 @@ public class AiTests : SceneTest
         Host.Step(0.1f);
         // Moved to 9.2 first, then 0.8 from the target: 2 * 0.8 / 4.
         Assert.Equal(0.4f, body.velocity.magnitude, 3);
+        body.velocity = new Vector3(0f, -3f, 0f);
+        Host.Step(0.1f);
+        // A fall keeps its vertical speed; only the horizontal speed is capped.
+        Assert.Equal(-3f, body.velocity.y, 3);
         bot.transform.position = new Vector3(10f, 0f, 0f);
         body.velocity = Vector3.zero;
         Host.Step(0.1f);

@@ -63,9 +63,11 @@ namespace GalraTix{
 				Vector3 normalized = diff.normalized;
 				m_gameObject.GetComponent<Rigidbody>().velocity += normalized*acceleration*Time.deltaTime;
 				
-				// Clamps the full 3D velocity, vertical speed included.
-				if (m_gameObject.GetComponent<Rigidbody>().velocity.sqrMagnitude > targetSpeed*targetSpeed)
-					m_gameObject.GetComponent<Rigidbody>().velocity = m_gameObject.GetComponent<Rigidbody>().velocity.normalized*targetSpeed;
+				// Clamps the horizontal velocity only, so jumps and falls keep their vertical speed.
+				Vector3 horizontal = m_gameObject.GetComponent<Rigidbody>().velocity;
+				horizontal.y = 0;
+				if (horizontal.sqrMagnitude > targetSpeed*targetSpeed)
+					m_gameObject.GetComponent<Rigidbody>().velocity = horizontal.normalized*targetSpeed + Vector3.up*m_gameObject.GetComponent<Rigidbody>().velocity.y;
 			}
 		}
 
