@@ -22,16 +22,16 @@ namespace GalraTix{
 		/// first for them to apply.
 		/// </summary>
 		void Start () {
-			if (GameManager.Instance != null && GameManager.Instance != null){
+			if (GameManager.Instance != null){
 				enableFade = GameManager.Instance.ObjectsLodEnableFade;
 				scaleFade = GameManager.Instance.ObjectsLodEnableScale;
 			}
 			
-			if (LodDistStart <= 0 && GameManager.Instance != null && GameManager.Instance != null){
+			if (LodDistStart <= 0 && GameManager.Instance != null){
 				LodDistStart = GameManager.Instance.ObjectsLodStart;
 			}
 			
-			if (LodDistEnd <= 0 && GameManager.Instance != null && GameManager.Instance != null){
+			if (LodDistEnd <= 0 && GameManager.Instance != null){
 				LodDistEnd = GameManager.Instance.ObjectsLodEnd;
 			}
 
