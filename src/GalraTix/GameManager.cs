@@ -1,5 +1,4 @@
 using UnityEngine;
-using GalraTix;
 
 namespace GalraTix{
   [AddComponentMenu("GalraTix/Managers/GameManager")]
