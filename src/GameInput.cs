@@ -65,11 +65,11 @@ public class GameInput : MonoBehaviour
         {
             float width = Screen.width / Screen.dpi;
             float height = Screen.height / Screen.dpi;
-            double screenSize = Mathf.Sqrt(Mathf.Pow(width, 2) + Mathf.Pow(height, 2));
+            float screenSize = Mathf.Sqrt(Mathf.Pow(width, 2) + Mathf.Pow(height, 2));
 
             // Diagonal in inches divided by 7, e.g. a 1080x1920 screen at 440 dpi is about 2.45 by
             // 4.36 in, a 5.0 in diagonal, giving a factor of about 0.71.
-            screenFactor = (float)screenSize / 7.0f;
+            screenFactor = screenSize / 7.0f;
         }
     }
 
@@ -346,15 +346,15 @@ public class GameInput : MonoBehaviour
     {
         if (USE_MOBILE_INPUT)
         {
-            float tempA = Instance.rotationCumul.x;
+            float swipeRotation = Instance.rotationCumul.x;
             Instance.rotationResetX = true;
-            if (Instance.mogaConnected && Mathf.Abs(tempA) < 0.1f)
+            if (Instance.mogaConnected && Mathf.Abs(swipeRotation) < 0.1f)
             {
                 return Moga_Input.GetAxis("LookHorizontal") * Time.deltaTime * 60f;
             }
             else
             {
-                return tempA;
+                return swipeRotation;
             }
         }
         else
@@ -367,15 +367,15 @@ public class GameInput : MonoBehaviour
     {
         if (USE_MOBILE_INPUT)
         {
-            float tempA = Instance.rotationCumul.y;
+            float swipeRotation = Instance.rotationCumul.y;
             Instance.rotationResetY = true;
-            if (Instance.mogaConnected && Mathf.Abs(tempA) < 0.1f)
+            if (Instance.mogaConnected && Mathf.Abs(swipeRotation) < 0.1f)
             {
                 return -1f * Moga_Input.GetAxis("LookVertical") * Time.deltaTime * 60f;
             }
             else
             {
-                return tempA;
+                return swipeRotation;
             }
         }
         else
